@@ -269,7 +269,7 @@ namespace soldavex.ValheimMods
             FieldInfo[] fields = type.GetFields(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static);
             foreach (FieldInfo field in fields)
             {
-                field.SetValue(dc, field.GetValue(original));
+                field.SetValue(copy, field.GetValue(original));
             }
 
             copy = dc;

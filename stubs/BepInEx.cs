@@ -111,8 +111,10 @@ namespace BepInEx.Configuration
         internal ConfigEntry(ConfigFile file, string section, string key, T value, ConfigDescription description) : base(section, key, description)
         {
             this.file = file;
-            this.value = (T)(description.AcceptableValues?.Clamp(value) ?? value);
+            this.value = Clamp(value);
         }
+
+        private T Clamp(T candidate) => (T)(Description.AcceptableValues?.Clamp(candidate) ?? candidate);
 
         public override object BoxedValue => value;
 
@@ -121,7 +123,7 @@ namespace BepInEx.Configuration
             get => value;
             set
             {
-                var clamped = (T)(Description.AcceptableValues?.Clamp(value) ?? value);
+                var clamped = Clamp(value);
                 if (Equals(clamped, this.value))
                     return;
                 this.value = clamped;

@@ -20,7 +20,14 @@ namespace UnityEngine
     public class Object
     {
         public virtual string name { get; set; }
-        public static implicit operator bool(Object o) => o is object;
+        // As in Unity, an object the engine did not make (a component built with a constructor) compares equal to null.
+        internal bool native;
+        private static bool isNull(Object o) => !(o is object) || !o.native;
+        public static implicit operator bool(Object o) => !isNull(o);
+        public static bool operator ==(Object a, Object b) => isNull(a) ? isNull(b) : ReferenceEquals(a, b);
+        public static bool operator !=(Object a, Object b) => !(a == b);
+        public override bool Equals(object other) => other is Object o && this == o;
+        public override int GetHashCode() => base.GetHashCode();
         public static Object[] FindObjectsOfType(Type type) =>
             GameObject.live.SelectMany(g => g.components).Where(type.IsInstanceOfType).ToArray();
     }
@@ -34,6 +41,7 @@ namespace UnityEngine
         public GameObject(string name)
         {
             this.name = name;
+            native = true;
             transform = (Transform)AddComponent(typeof(Transform));
             live.Add(this);
         }
@@ -42,6 +50,7 @@ namespace UnityEngine
         {
             var component = (Component)Activator.CreateInstance(type, true);
             component.attachTo(this);
+            component.native = true;
             components.Add(component);
             type.GetMethod("Awake", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic, null, Type.EmptyTypes, null)?.Invoke(component, null);
             return component;

@@ -253,7 +253,7 @@ namespace soldavex.ValheimMods
                 return false;
             }
 
-            Component dc = (Component)Activator.CreateInstance(type);
+            Component dc = copy;
             if (dc == null)
             {
                 log.Debug("Destination component is null");

@@ -21,7 +21,7 @@ namespace UnityEngine
     {
         public virtual string name { get; set; }
         // As in Unity, an object the engine did not make (a component built with a constructor) compares equal to null.
-        internal bool native;
+        internal virtual bool native => true;
         private static bool isNull(Object o) => !(o is object) || !o.native;
         public static implicit operator bool(Object o) => !isNull(o);
         public static bool operator ==(Object a, Object b) => isNull(a) ? isNull(b) : ReferenceEquals(a, b);
@@ -41,7 +41,6 @@ namespace UnityEngine
         public GameObject(string name)
         {
             this.name = name;
-            native = true;
             transform = (Transform)AddComponent(typeof(Transform));
             live.Add(this);
         }
@@ -50,7 +49,6 @@ namespace UnityEngine
         {
             var component = (Component)Activator.CreateInstance(type, true);
             component.attachTo(this);
-            component.native = true;
             components.Add(component);
             type.GetMethod("Awake", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic, null, Type.EmptyTypes, null)?.Invoke(component, null);
             return component;
@@ -72,6 +70,7 @@ namespace UnityEngine
         public Transform transform => owner.transform;
         public override string name { get => owner.name; set => owner.name = value; }
         internal void attachTo(GameObject gameObject) => owner = gameObject;
+        internal override bool native => owner is object;
     }
 
     public class MonoBehaviour : Component { }

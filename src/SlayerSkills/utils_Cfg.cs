@@ -1,5 +1,4 @@
 using BepInEx.Configuration;
-using System;
 using UnityEngine;
 
 namespace soldavex.ValheimMods
@@ -29,15 +28,15 @@ namespace soldavex.ValheimMods
             debugLevel.ConfigEntry = _instance.Config.Bind<Logging.LogLevels>("Utility", "LogLevel", Logging.LogLevels.Info, "Controls the level of information contained in the log");
             SlayerSkills.Log.LogLevel = debugLevel.Value;
             trophyCap = new DelegatedConfigEntry<int>(writeable: true);
-            trophyCap.ConfigEntry = _instance.Config.Bind<int>("Slayer Skills", "SkillCap", 100, new ConfigDescription("Sets the maximum Slayer level attainable. Every slayer point earned increases the percentage of the damage buff against a specific creature type.", new AcceptableValueRange<int>(1, 200), Array.Empty<object>()));
+            trophyCap.ConfigEntry = _instance.Config.Bind<int>("Slayer Skills", "SkillCap", 100, new ConfigDescription("Sets the maximum Slayer level attainable. Every slayer point earned increases the percentage of the damage buff against a specific creature type.", new AcceptableValueRange<int>(1, 200)));
             trophyDistance = new DelegatedConfigEntry<int>(writeable: true);
-            trophyDistance.ConfigEntry = _instance.Config.Bind<int>("Slayer Skills", "TrophyDistance", 30, new ConfigDescription("Sets the maximum distance, in meters, that a player (in multiplayer) can be from the trophy drop to qualify for the trophy point.", new AcceptableValueRange<int>(5, 50), Array.Empty<object>()));
+            trophyDistance.ConfigEntry = _instance.Config.Bind<int>("Slayer Skills", "TrophyDistance", 30, new ConfigDescription("Sets the maximum distance, in meters, that a player (in multiplayer) can be from the trophy drop to qualify for the trophy point.", new AcceptableValueRange<int>(5, 50)));
             lowerSkillsOnDeath = new DelegatedConfigEntry<bool>(writeable: true);
             lowerSkillsOnDeath.ConfigEntry = _instance.Config.Bind<bool>("Slayer Skills", "LowerSkillsOnDeath", true, "If enabled, will lower slayer skills upon death (same % as standard skills)");
             allowCheats = new DelegatedConfigEntry<bool>(writeable: true);
             allowCheats.ConfigEntry = _instance.Config.Bind<bool>("Slayer Skills", "AllowCheats", false, "If enabled, allows raising and resetting Slayer skills using 'raiseskill' and 'resetskill' commands from the console, If the creature name contains spaces, use an underscore (_) instead of a space, e.g. 'raiseskill Greydwarf_Brute 3'. Note creature name is case sensitive!");
             damageCap = new DelegatedConfigEntry<int>(writeable: true);
-            damageCap.ConfigEntry = _instance.Config.Bind<int>("Slayer Damage", "DamagePercent", 100, new ConfigDescription("Sets the maximum damage buff percent of your normal damage. The applied buff percentage is determined by your current Slayer level.", new AcceptableValueRange<int>(0, 100), Array.Empty<object>()));
+            damageCap.ConfigEntry = _instance.Config.Bind<int>("Slayer Damage", "DamagePercent", 100, new ConfigDescription("Sets the maximum damage buff percent of your normal damage. The applied buff percentage is determined by your current Slayer level.", new AcceptableValueRange<int>(0, 100)));
             damagePhysical = new DelegatedConfigEntry<bool>(writeable: true);
             damagePhysical.ConfigEntry = _instance.Config.Bind<bool>("Slayer Damage", "BuffPhysical", true, "If enabled, applies slayer bonus to physical damage (slash, blunt, pierce)");
             damageElemental = new DelegatedConfigEntry<bool>(writeable: true);
@@ -49,7 +48,7 @@ namespace soldavex.ValheimMods
             useCreatureLevel = new DelegatedConfigEntry<bool>(writeable: true);
             useCreatureLevel.ConfigEntry = _instance.Config.Bind<bool>("Slayer Points", "UseCreatureLevel", false, "If enabled, adjusts the Slayer points awarded on trophy drop based on the level (number of 'Stars') of the creature slain");
             bossPoints = new DelegatedConfigEntry<int>(writeable: true);
-            bossPoints.ConfigEntry = _instance.Config.Bind<int>("Slayer Points", "BossAdjustment", 3, new ConfigDescription("Adjusts Slayer points awarded to account for bosses. Equivalent to treating a boss as an 'X-Star' creature. Applies even if UseCreatureLevel is false (and adds if true).", new AcceptableValueRange<int>(0, 10), Array.Empty<object>()));
+            bossPoints.ConfigEntry = _instance.Config.Bind<int>("Slayer Points", "BossAdjustment", 3, new ConfigDescription("Adjusts Slayer points awarded to account for bosses. Equivalent to treating a boss as an 'X-Star' creature. Applies even if UseCreatureLevel is false (and adds if true).", new AcceptableValueRange<int>(0, 10)));
             tamesSlay = new DelegatedConfigEntry<bool>(writeable: true);
             tamesSlay.ConfigEntry = _instance.Config.Bind<bool>("Tamed Creatures", "TamesCanSlay", true, "If enabled, trophy drops from creatures slain by your tamed creatires count toward your Slayer skill");
             tamesBuff = new DelegatedConfigEntry<bool>(writeable: true);

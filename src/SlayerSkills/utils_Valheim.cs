@@ -36,7 +36,7 @@ namespace soldavex.ValheimMods
         {
             var log = Logging.GetLogger();
             log.Debug($"Got translation for id {id} to {Localization.instance.Localize($"skill_{id}")}");
-            return Localization.instance.Localize($"${$"skill_{id}"}");
+            return Localization.instance.Localize($"$skill_{id}");
         }
 
         public static Sprite GetPrefabIcon(string prefabName)

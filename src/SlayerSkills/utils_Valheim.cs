@@ -214,8 +214,8 @@ namespace soldavex.ValheimMods
         {
             if (dict == null)
                 return null;
-            var lifetime = dict.Select((KeyValuePair<K, V> kvp) => $"{(kvp.Key?.ToString())}{delimc}{(kvp.Value?.ToString())}");
-            return string.Join(delimp, lifetime);
+            var pairs = dict.Select((KeyValuePair<K, V> kvp) => $"{kvp.Key?.ToString()}{delimc}{kvp.Value?.ToString()}");
+            return string.Join(delimp, pairs);
         }
 
         public static void DeserializeToDictionary<K, V>(string serializedString, string delimp, string delimc, ref IDictionary<K, V> dict)

@@ -253,26 +253,12 @@ namespace soldavex.ValheimMods
                 return false;
             }
 
-            Component dc = copy;
-            if (dc == null)
-            {
-                log.Debug("Destination component is null");
-                return false;
-            }
-
-            if (dc == null)
-            {
-                log.Debug("Boxed component is null");
-                return false;
-            }
-
             FieldInfo[] fields = type.GetFields(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static);
             foreach (FieldInfo field in fields)
             {
                 field.SetValue(copy, field.GetValue(original));
             }
 
-            copy = dc;
             return true;
         }
 

@@ -172,11 +172,11 @@ namespace soldavex.ValheimMods
             return null;
         }
 
-        public static Transform FindParent(Transform go)
+        public static Transform FindParent(Transform transform)
         {
-            while (go.parent != null)
-                go = go.parent;
-            return go;
+            while (transform.parent != null)
+                transform = transform.parent;
+            return transform;
         }
 
         public static GameObject GetPrefabByHash(int prefabHash)
